@@ -421,13 +421,13 @@ namespace SyroLia
                 temp = 2 * (Math.Pow(temp4, 2) * Math.Pow(temp2, 2) - 1) / b;
                 Filter.B1 = (float)temp;
 
-                temp = (Math.Pow(temp4, 2) * Math.Pow(temp2, 2) - temp * temp4 * temp2 + 1) / b;
+                temp = (Math.Pow(temp4, 2) * Math.Pow(temp2, 2) - (1 / Data.Q) * temp4 * temp2 + 1) / b;
                 Filter.B2 = (float)temp;
 
                 temp = 2 * (Math.Pow(temp1, 2) * Math.Pow(temp2, 2) - 1) / b;
                 Filter.A1 = (float)temp * -1;
 
-                temp = (Math.Pow(temp1, 2) * Math.Pow(temp2, 2) - temp * temp1 * temp2 + 1) / b;
+                temp = (Math.Pow(temp1, 2) * Math.Pow(temp2, 2) - (1 / Data.Q) * temp1 * temp2 + 1) / b;
                 Filter.A2 = (float)temp * -1;
             }
         }
@@ -509,13 +509,13 @@ namespace SyroLia
                 temp = 2 * (Math.Pow(temp2, 2) - Math.Pow(temp4, 2)) / b;
                 Filter.B1 = (float)temp;
 
-                temp = (Math.Pow(temp2, 2) - temp * temp4 * temp2 + Math.Pow(temp4, 2)) / b;
+                temp = (Math.Pow(temp2, 2) - (1 / Data.Q) * temp4 * temp2 + Math.Pow(temp4, 2)) / b;
                 Filter.B2 = (float)temp;
 
                 temp = 2 * (Math.Pow(temp2, 2) - Math.Pow(temp1, 2)) / b;
                 Filter.A1 = (float)temp * -1;
 
-                temp = (Math.Pow(temp2, 2) - temp * temp1 * temp2 + Math.Pow(temp1, 2)) / b;
+                temp = (Math.Pow(temp2, 2) - (1 / Data.Q) * temp1 * temp2 + Math.Pow(temp1, 2)) / b;
                 Filter.A2 = (float)temp * -1;
             }
         }

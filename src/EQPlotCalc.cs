@@ -325,7 +325,7 @@ namespace SyroLia
                 System.Numerics.Complex H = System.Numerics.Complex.Divide(dividend, divisor);
 
                 // The result takes only the real part of H, not its magnitude.
-                double gain2 = 20d * (System.Math.Log10(H.Real) / 2.3025850929);
+                double gain2 = 20d * (System.Math.Log(H.Real) / 2.3025850929);
                 if (inverted) {
                     gain2 = -gain2;
                 }
