@@ -74,20 +74,20 @@ namespace SyroLia.Tests
         public void CheckConfig_AppliesQRulesByBandType()
         {
             string ErrorDetails = String.Empty;
-            Assert.True(Check(c => { c.Eqs[0].Gain = 3; c.Eqs[0].Q = 0.05; }, ref ErrorDetails));
+            Assert.True(Check(Channel => { Channel.Eqs[0].Gain = 3; Channel.Eqs[0].Q = 0.05; }, ref ErrorDetails));
             Assert.Contains("Channel 1: EQ1 Q < ", ErrorDetails);
-            Assert.True(Check(c => { c.Eqs[1].Type = EQTYPE.NOTCH; c.Eqs[1].Q = 0; }, ref ErrorDetails));
+            Assert.True(Check(Channel => { Channel.Eqs[1].Type = EQTYPE.NOTCH; Channel.Eqs[1].Q = 0; }, ref ErrorDetails));
             Assert.Contains("Channel 1: EQ2 Q < ", ErrorDetails);
 
             foreach (EQTYPE Type in new[] { EQTYPE.HIGHPASS, EQTYPE.LOWPASS, EQTYPE.ALLPASS, EQTYPE.LOWSHELF, EQTYPE.HIGHSHELF })
             {
-                Assert.False(Check(c => { c.Eqs[2].Type = Type; c.Eqs[2].Gain = 3; c.Eqs[2].Q = 0; }, ref ErrorDetails));
+                Assert.False(Check(Channel => { Channel.Eqs[2].Type = Type; Channel.Eqs[2].Gain = 3; Channel.Eqs[2].Q = 0; }, ref ErrorDetails));
             }
-            Assert.True(Check(c => { c.Eqs[2].Type = EQTYPE.LOWSHELF; c.Eqs[2].Q = -1; }, ref ErrorDetails));
+            Assert.True(Check(Channel => { Channel.Eqs[2].Type = EQTYPE.LOWSHELF; Channel.Eqs[2].Q = -1; }, ref ErrorDetails));
 
             // A 0 dB peak is not checked at all, so its out-of-range values pass.
-            Assert.False(Check(c => { c.Eqs[3].Q = 0; c.Eqs[3].Frequency = 5; }, ref ErrorDetails));
-            Assert.True(Check(c => { c.Eqs[3].Gain = 1; c.Eqs[3].Frequency = 5; }, ref ErrorDetails));
+            Assert.False(Check(Channel => { Channel.Eqs[3].Q = 0; Channel.Eqs[3].Frequency = 5; }, ref ErrorDetails));
+            Assert.True(Check(Channel => { Channel.Eqs[3].Gain = 1; Channel.Eqs[3].Frequency = 5; }, ref ErrorDetails));
             Assert.Contains("Channel 1: EQ4 Frequency < 20 Hz", ErrorDetails);
         }
 
@@ -95,8 +95,8 @@ namespace SyroLia.Tests
         public void CheckConfig_ChecksCompressorOnlyWithThreshold()
         {
             string ErrorDetails = String.Empty;
-            Assert.False(Check(c => { c.Compressor.Attack = 0; c.Compressor.Release = 20000; }, ref ErrorDetails));
-            Assert.True(Check(c => { c.Compressor.Threshold = -10; c.Compressor.Attack = 0; c.Compressor.Release = 20000; }, ref ErrorDetails));
+            Assert.False(Check(Channel => { Channel.Compressor.Attack = 0; Channel.Compressor.Release = 20000; }, ref ErrorDetails));
+            Assert.True(Check(Channel => { Channel.Compressor.Threshold = -10; Channel.Compressor.Attack = 0; Channel.Compressor.Release = 20000; }, ref ErrorDetails));
             Assert.Contains("Channel 1: Attack < ", ErrorDetails);
             Assert.Contains("Channel 1: Release > 10000 ms", ErrorDetails);
         }
