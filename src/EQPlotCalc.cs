@@ -235,7 +235,7 @@ namespace SyroLia
         /// <summary>
         /// Maps a pixel row to dB, with the vertical middle as 0 dB and GainMax at the top. With a
         /// height of 320 and GainMax 16, the step is 0.1 dB per pixel, so Y = 60 gives +10 dB. The
-        /// top row, Y = 0, gives 0 rather than GainMax.
+        /// top row, Y = 0, gives GainMax.
         /// </summary>
         public double GetGain(double Y)
         {
@@ -244,7 +244,7 @@ namespace SyroLia
             double Gain = 0;
             if (Y == 0)
             {
-                Gain = 0;
+                Gain = GainMax;
             }
             else if (Y < (BorderH))
             {
@@ -324,8 +324,8 @@ namespace SyroLia
                 System.Numerics.Complex divisor = System.Numerics.Complex.Add(System.Numerics.Complex.Add(squaredjomega, inner2), new System.Numerics.Complex(1, 0));
                 System.Numerics.Complex H = System.Numerics.Complex.Divide(dividend, divisor);
 
-                // The result takes only the real part of H, not its magnitude.
-                double gain2 = 20d * (System.Math.Log(H.Real) / 2.3025850929);
+                // The result takes the magnitude of H.
+                double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
                 if (inverted) {
                     gain2 = -gain2;
                 }
@@ -405,7 +405,7 @@ namespace SyroLia
                     System.Numerics.Complex numerator = System.Numerics.Complex.Multiply(complexA, System.Numerics.Complex.Add(System.Numerics.Complex.Add(complexAsquared,complexAlphatimesjomegaDivFreq), new System.Numerics.Complex(1,0)));
                     System.Numerics.Complex denominator = System.Numerics.Complex.Add(complexA, System.Numerics.Complex.Add(jomegaDivFreqsquared, complexAlphatimesjomegaDivFreq));
                     System.Numerics.Complex H = System.Numerics.Complex.Divide(numerator, denominator);
-                    double gain2 = 20d * (System.Math.Log(H.Real) / 2.3025850929);
+                    double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
 
                     if (inverted) {
                         gain2 = -gain2;
@@ -483,7 +483,7 @@ namespace SyroLia
                     System.Numerics.Complex numerator = System.Numerics.Complex.Multiply(complexA, System.Numerics.Complex.Add(System.Numerics.Complex.Add(jomegaDivFreqsquared, complexAlphatimesjomegaDivFreq), complexA));
                     System.Numerics.Complex denominator = System.Numerics.Complex.Add(System.Numerics.Complex.Add(complexAsquared, complexAlphatimesjomegaDivFreq), new System.Numerics.Complex(1, 0));                    
                     System.Numerics.Complex H = System.Numerics.Complex.Divide(numerator, denominator);
-                    double gain2 = 20d * (System.Math.Log(H.Real) / 2.3025850929);
+                    double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
                     if (inverted) {
                         gain2 = -gain2;
                     }
@@ -505,7 +505,7 @@ namespace SyroLia
                     System.Numerics.Complex dividend = new System.Numerics.Complex(1, 0);
                     System.Numerics.Complex divisor = System.Numerics.Complex.Add(jomegaDivFreq, new System.Numerics.Complex(1, 0));
                     System.Numerics.Complex H = System.Numerics.Complex.Divide(dividend, divisor);
-                    double gain2 = 20d * (System.Math.Log10(H.Real) / 2.3025850929);
+                    double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
                     Gains[i] = gain2;
                 }
             }
@@ -574,7 +574,7 @@ namespace SyroLia
                     System.Numerics.Complex dividend = new System.Numerics.Complex(1, 0);
                     System.Numerics.Complex divisor = System.Numerics.Complex.Add(jomegaDivFreq, new System.Numerics.Complex(1, 0));
                     System.Numerics.Complex H = System.Numerics.Complex.Divide(dividend, divisor);
-                    double gain2 = 20d * (System.Math.Log10(H.Real) / 2.3025850929);
+                    double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
                     Gains[i] = gain2;
                 }
             }
@@ -644,7 +644,7 @@ namespace SyroLia
                 System.Numerics.Complex dividend = System.Numerics.Complex.Add(omegaDivFreqSquared, new System.Numerics.Complex(1, 0));
                 System.Numerics.Complex divisor = System.Numerics.Complex.Add(System.Numerics.Complex.Add(omegaDivFreqSquared, omegaDivFreqDivQ), new System.Numerics.Complex(1, 0));
                 System.Numerics.Complex H = System.Numerics.Complex.Divide(dividend, divisor);
-                double gain2 = 20d * (System.Math.Log10(H.Real) / 2.3025850929);
+                double gain2 = 20d * (System.Math.Log(H.Magnitude) / 2.3025850929);
                 Gains[i] = gain2;
             }
         }

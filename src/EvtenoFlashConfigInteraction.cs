@@ -10,8 +10,8 @@ namespace SyroLia
 	{
 		/// <summary>
 		/// Writes the configuration as a .bin and a HEX file; the contents of SaveFileName, if
-		/// readable, are appended after the configuration bytes in both outputs. Returns false only
-		/// if building the configuration throws, since both writers catch their own errors.
+		/// readable, are appended after the configuration bytes in both outputs. Returns false if
+		/// building the configuration or writing either file fails.
 		/// </summary>
 		public static bool SaveEvtenoFlashConfig(string FileName, ref EvtenoXmlConfig LastConfig, string SaveFileName, Int64 StartAddress)
 		{
@@ -141,6 +141,7 @@ namespace SyroLia
 					FileS.Close();
 				}
 				System.Console.WriteLine("Error Writing BinFile");
+				throw;
 			}
 		}
 
@@ -199,8 +200,13 @@ namespace SyroLia
 					int j = 0;
 					for (; j < FileData.Length - MaxBytesHexLineLength; j += MaxBytesHexLineLength)
 					{
-						// Record addresses are taken modulo 0x10000 when formatted, so data beyond
-						// 64 KiB from the base gets no new extended address record.
+						// Record addresses are taken modulo 0x10000 when formatted, so each 64 KiB
+						// from the base gets a new extended address record. Records start at multiples
+						// of 32, so none crosses that boundary.
+						if ((i & 0xFFFF) == 0)
+						{
+							Writer.WriteLine(GenerateHexStartAddressLine32Bit(StartAddress + i));
+						}
 						DataLine = GenerateHexFileLine(ref FileData, i, MaxBytesHexLineLength, j);
 						Writer.WriteLine(DataLine);
 						i += MaxBytesHexLineLength;
@@ -209,6 +215,10 @@ namespace SyroLia
 
 					if (RestLength != 0)
 					{
+						if ((i & 0xFFFF) == 0)
+						{
+							Writer.WriteLine(GenerateHexStartAddressLine32Bit(StartAddress + i));
+						}
 						DataLine = GenerateHexFileLine(ref FileData, i, RestLength, j);
 						Writer.WriteLine(DataLine);
 					}
@@ -229,6 +239,7 @@ namespace SyroLia
 					FileS.Close();
 				}
 				System.Console.WriteLine("Error Writing HexFile");
+				throw;
 			}
 		}
 
@@ -302,7 +313,7 @@ namespace SyroLia
 			//4 Chars Address
 			//2 Chars Record Type
 
-			Result = Result + ":" + string.Format("{0:X2}{1:X4}", Length, Address) + "00";	//Address at "016010" --> 0x1601
+			Result = Result + ":" + string.Format("{0:X2}{1:X4}", Length, Address & 0xFFFF) + "00";	//Address at "016010" --> 0x1601
 
 			// The record type 00 adds nothing to the sum, so it is left out.
 			Checksum += Length;			//"02"
